@@ -1,4 +1,3 @@
-using AlneDex.Marketplace.Models;
 using NUnit.Framework;
 using System;
 using System.Transactions;
@@ -50,7 +49,7 @@ namespace AlneDex.Marketplace.Tests.BusinessItemLineTests
             BusinessTransaction.CurrentContext.Dispose();
         }
 
-        [Ignore(ignoreReason: "teste criado somente para executar em CI")]
+        [Ignore(reason: "teste criado somente para executar em CI")]
         [Test]
         public void CreateBillingItemLineTest01()
         {

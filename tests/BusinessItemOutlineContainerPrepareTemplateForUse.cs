@@ -4,12 +4,10 @@ using System;
 using System.Transactions;
 using AlneDex.Entities.Marketplace.Tendering;
 using AlneDex.Entities.Marketplace.TenderingSupport;
-using AlneDex.Mvc.Marketplace.Models.TenderingSupport.BusinessItemOutlineContainers.Details;
 using NUnit.Framework;
 using Fenlalio.CommonLibrary.BusinessTransactions;
 using Fenlalio.CommonLibrary.Collections;
 using Fenlalio.CommonLibrary.Common;
-using Fenlalio.CommonLibrary.DataTypes;
 using Fenlalio.CommonLibrary.Entities;
 
 #endregion //Using
