@@ -314,9 +314,9 @@ namespace AlneDex.Marketplace.Tests
                         DataLineOperationManager.Instance.SetAsSiblingLine(lastSibiling, line);
 
                         // This runs after the line is chained to its previous sibling. It then
-                        // makes the parent the line's sibling, so the last child of a group points
-                        // back to its parent.
-                        DataLineOperationManager.Instance.SetAsSiblingLine(line, ParentLine);
+                        // gives the line its parent, as SetAsFirstChildLine does for the first
+                        // child.
+                        DataLineOperationManager.Instance.SetAsParentLine(line, ParentLine);
                     }
                     else
                     {
@@ -439,6 +439,20 @@ namespace AlneDex.Marketplace.Tests
 
             Assert.AreEqual("0.2",result.Identifier);
             Assert.AreEqual("0",result.ParentLine);
+        }
+
+        [Test]
+        public void RequestReplyAndAmendmentAreReadBackById()
+        {
+            var requestData = CreateRequestData(1, 2, 2, addBusinessItemsToOutlines: true);
+            var replyData = CreateReplyData(1, 2, 2, addBusinessItemsToOutlines: true);
+            var requestAmendment = CreateRequestAmendment("0");
+
+            var savedRequestData = RequestData.Repository.GetById(requestData.Id);
+            Assert.AreEqual(6, savedRequestData.RequestItems.Count);
+            Assert.AreEqual("BItmPimId.0.1", savedRequestData.DataSheetDivisions[0].Outlines.Find(line => line.Identifier == "0.1").BusinessItem.PimId);
+            Assert.AreEqual(REQUEST_DATA_UNIQUE_IDENTIFIER, ReplyData.Repository.GetById(replyData.Id).RequestDataUniqueIdentifier);
+            Assert.AreEqual("ProcReqUID.0", RequestAmendment.Repository.GetById(requestAmendment.Id).ProcedureRequestUniqueIdentifier);
         }
     }
 }

@@ -1,18 +1,11 @@
 using System;
-using CodeMadeSimple.Entities.Application.Join;
-using CodeMadeSimple.Entities.Application.Order;
-using CodeMadeSimple.Entities.DataTransfer;
 using NUnit.Framework;
 using AlneDex.Entities.Marketplace.TenderingSupport;
-using AlneDex.Entities.Marketplace.Rules;
-using AlneDex.Entities.Community;
 using Fenlalio.CommonLibrary.Common;
 using AlneDex.Entities.Marketplace.DataSheet;
 using AlneDex.Entities.Marketplace;
 using System.Transactions;
 using Fenlalio.CommonLibrary.BusinessTransactions;
-using Fenlalio.CommonLibrary.Common.Exceptions;
-using CodeMadeSimple.Entities.Application.KeyPhrase;
 using Fenlalio.CommonLibrary.Collections;
 using Fenlalio.CommonLibrary.Entities;
 

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Xml.Serialization;
+using AlneDex.Entities.Marketplace.DataSheet;
 using Fenlalio.CommonLibrary;
 using Fenlalio.CommonLibrary.Entities;
 
@@ -12,7 +14,7 @@ namespace AlneDex.Entities.Marketplace.TenderingSupport
     /// <summary>
     /// An outline: its lines, and the Identifier of the first line at the top level.
     /// </summary>
-    public class BusinessItemOutlineContainer : BusinessItemOutlineContainerGenerated
+    public class BusinessItemOutlineContainer : BusinessItemOutlineContainerGenerated, IDataLineContainer<BusinessItemOutline>
     {
         public string Identifier { get; set; }
 
@@ -21,6 +23,16 @@ namespace AlneDex.Entities.Marketplace.TenderingSupport
         public string FirstChildLine { get; set; }
 
         public EntityList<BusinessItemOutline> Outlines { get; set; } = new EntityList<BusinessItemOutline>();
+
+        [XmlIgnore]
+        public EntityList<BusinessItemOutline> DataLines => Outlines;
+
+        public LinesFindMode FindLinesMode { get; set; }
+
+        public EntityList<BusinessItemOutline> GetDataLinesFromDatabase()
+        {
+            return Repository.GetById(Id)?.Outlines ?? new EntityList<BusinessItemOutline>();
+        }
 
         /// <summary>
         /// A new, unsaved copy whose lines have new identifiers, with every link
