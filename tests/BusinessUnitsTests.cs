@@ -62,46 +62,51 @@ namespace AlneDex.Marketplace.Tests
         [Test]
         public void InsertHierarchy()
         {
-            // Builds a five-level tree root, child, child2, child3 with two leaves child4 and
-            // child5; each unit gets its own 10 users.
-            BusinessUnit root = null, child = null, child2 = null, child3 = null, child4 = null, child5 = null;
-
-            CreateBU(out root);
-            CreateBU(out child);
-            CreateBU(out child2);
-            CreateBU(out child3);
-            CreateBU(out child4);
-            CreateBU(out child5);
-
-            root.ChildBusinessUnits.Add(child);
-            child.ChildBusinessUnits.Add(child2);
-            child2.ChildBusinessUnits.Add(child3);
-            child3.ChildBusinessUnits.Add(child4);
-            child3.ChildBusinessUnits.Add(child5);
-
-            using (var businessTransaction = new BusinessTransactionWrapper(
-                () =>
-                {
-                    // Only the root is persisted; the children are expected to be saved through
-                    // ChildBusinessUnits.
-                    root.Persist();
-                },
-                nameof(InsertHierarchy),
-                new ApplicationInfo
-                {
-                    ClientApplicationName = CommonSettings.ApplicationName,
-                    ClientApplicationDateTime = DateTime.UtcNow
-                }, new SessionInfo
-                {
-                    ResponsibleUser = CommonSettings.SystemUserCode,
-                    LoggedCompanyCode = CommonSettings.SystemCompanyCode
-                }, new ProcessInfo()))
+            // Like InsertSingleBU, the outer transaction scope wraps the whole test, so the users
+            // and keys that it writes are rolled back.
+            using (BaseEntity.CreateTransactionScope())
             {
-                businessTransaction.Execute();
-            }
+                // Builds a five-level tree root, child, child2, child3 with two leaves child4 and
+                // child5; each unit gets its own 10 users.
+                BusinessUnit root = null, child = null, child2 = null, child3 = null, child4 = null, child5 = null;
 
-            // Only the root's keys are checked, after the transaction has finished executing.
-            AssertBUKeys(root, 10);
+                CreateBU(out root);
+                CreateBU(out child);
+                CreateBU(out child2);
+                CreateBU(out child3);
+                CreateBU(out child4);
+                CreateBU(out child5);
+
+                root.ChildBusinessUnits.Add(child);
+                child.ChildBusinessUnits.Add(child2);
+                child2.ChildBusinessUnits.Add(child3);
+                child3.ChildBusinessUnits.Add(child4);
+                child3.ChildBusinessUnits.Add(child5);
+
+                using (var businessTransaction = new BusinessTransactionWrapper(
+                    () =>
+                    {
+                        // Only the root is persisted; the children are expected to be saved through
+                        // ChildBusinessUnits.
+                        root.Persist();
+                    },
+                    nameof(InsertHierarchy),
+                    new ApplicationInfo
+                    {
+                        ClientApplicationName = CommonSettings.ApplicationName,
+                        ClientApplicationDateTime = DateTime.UtcNow
+                    }, new SessionInfo
+                    {
+                        ResponsibleUser = CommonSettings.SystemUserCode,
+                        LoggedCompanyCode = CommonSettings.SystemCompanyCode
+                    }, new ProcessInfo()))
+                {
+                    businessTransaction.Execute();
+                }
+
+                // Only the root's keys are checked, after the transaction has finished executing.
+                AssertBUKeys(root, 10);
+            }
         }
 
         /// <summary>

@@ -239,7 +239,7 @@ namespace AlneDex.Marketplace.Tests
         {
             Assert.AreEqual(user1.Code, userKey.UserCode);
             Assert.AreEqual(bu.UniqueIdentifier, userKey.Key);
-            Assert.AreEqual(KeyTypeEnum.BusinesUnit, userKey.KeyType);
+            Assert.AreEqual(KeyTypeEnum.BusinessUnit, userKey.KeyType);
         }
     }
 }

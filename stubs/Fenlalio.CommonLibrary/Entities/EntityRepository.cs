@@ -1,5 +1,6 @@
 // Stand-in for the maker's common library (outside this project): entities are kept in
 // PostgreSQL as the XML that BaseEntityDeserializer writes, one row per entity.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Fenlalio.CommonLibrary.Common;
@@ -38,12 +39,13 @@ namespace Fenlalio.CommonLibrary.Entities
         }
 
         /// <summary>
-        /// Every saved entity of this type, in the order they were created; the entity layer's
-        /// queries filter these.
+        /// The saved entities of this type that pass the filter, in the order they were created.
         /// </summary>
-        public EntityList<T> GetAll()
+        protected EntityList<T> Where(Func<T, bool> filter)
         {
-            return Read("SELECT data FROM entity WHERE type = @type ORDER BY id");
+            var entities = new EntityList<T>();
+            entities.AddRange(Read("SELECT data FROM entity WHERE type = @type ORDER BY id").Where(filter));
+            return entities;
         }
 
         private static EntityList<T> Read(string sql, params (string Name, object Value)[] parameters)
