@@ -8,3 +8,6 @@ CREATE TABLE entity (
 );
 
 CREATE INDEX entity_type_id ON entity (type, id);
+
+-- The values of Counter.NextValue, which no rollback gives back.
+CREATE SEQUENCE counter_seq;

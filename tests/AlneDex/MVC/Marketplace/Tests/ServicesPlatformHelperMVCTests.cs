@@ -318,6 +318,24 @@ namespace AlneDex.MVC.Marketplace.Tests
             #endregion
         }
 
+        [Test]
+        public void ContractNoticeOfAnotherCompanyNeedsAllowSuppliers()
+        {
+            bool isManagingAuthority;
+            Assert.IsFalse(ServicesPlatformHelper.Instance.HasAccessToContractNotice("otherCompany", MarketCode, ContractNoticeRef, out isManagingAuthority, false));
+            Assert.IsFalse(isManagingAuthority);
+            Assert.IsTrue(ServicesPlatformHelper.Instance.HasAccessToContractNotice("otherCompany", MarketCode, ContractNoticeRef, out isManagingAuthority, true));
+            Assert.IsFalse(ServicesPlatformHelper.Instance.HasAccessToContractNotice(CompanyCode, "OtherPortal", ContractNoticeRef, out isManagingAuthority, true));
+            Assert.IsTrue(isManagingAuthority);
+        }
+
+        [Test]
+        public void DefaultFilterAndFactoryGiveTheSavedActiveCatalogs()
+        {
+            var result = new ServicesPlatformHelper().ProcedureProfilesForCompanyAsBuyer(CompanyCode, MarketCode);
+            CollectionAssert.AreEqual(new[] { "AjusteDireto", "ConcursoPublico", "ConsultaPrevia" }, result.Select(catalog => catalog.UniqueName));
+        }
+
         #endregion
 
         #region Mocks
