@@ -1,7 +1,6 @@
 // Stand-in for the maker's common library (outside this project): entities to XML and back.
 // XmlSerializer writes numbers and dates in one invariant form, whatever the thread culture.
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -17,7 +16,7 @@ namespace Fenlalio.CommonLibrary
     {
         private static readonly HashSet<Assembly> Assemblies = new HashSet<Assembly>();
         private static readonly List<Type> KnownTypes = new List<Type>();
-        private static readonly ConcurrentDictionary<Type, XmlSerializer> Serializers = new ConcurrentDictionary<Type, XmlSerializer>();
+        private static readonly Dictionary<Type, XmlSerializer> Serializers = new Dictionary<Type, XmlSerializer>();
 
         public static bool HasAssemblyTypes(Assembly assembly)
         {
@@ -106,7 +105,13 @@ namespace Fenlalio.CommonLibrary
         {
             lock (Assemblies)
             {
-                return Serializers.GetOrAdd(type, key => new XmlSerializer(key, KnownTypes.Where(known => known != key).ToArray()));
+                if (!Serializers.TryGetValue(type, out XmlSerializer serializer))
+                {
+                    serializer = new XmlSerializer(type, KnownTypes.Where(known => known != type).ToArray());
+                    Serializers[type] = serializer;
+                }
+
+                return serializer;
             }
         }
     }
