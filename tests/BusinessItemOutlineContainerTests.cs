@@ -103,6 +103,9 @@ namespace AlneDex.Marketplace.Tests
             // change tracking would give different results.
             Container.MarkNew();
             Container.Outlines = new EntityList<BusinessItemOutline>();
+            // The head line of the earlier test's outline goes too, or the first line added here
+            // would be chained to it.
+            Container.FirstChildLine = null;
 
             Container.FindLinesMode = LinesFindMode.DataSheet;
         }
