@@ -57,11 +57,11 @@ namespace AlneDex.Marketplace.Tests
 
             for (int i = 0; i < numberChildrens; i++)
             {
-                outline = BusinessItemOutlineContainerModelTests.CreateOutlineModel(parentOutline.Identifier.Value + "." + i.ToString());
+                outline = CreateOutlineModel(parentOutline.Identifier.Value + "." + i.ToString());
 
                 if (siblingOutline != null)
                 {
-                    BusinessItemOutlineContainerModelTests.SetAsSibling(siblingOutline, outline);
+                    SetAsSibling(siblingOutline, outline);
                 }
                 else
                 {
@@ -91,11 +91,11 @@ namespace AlneDex.Marketplace.Tests
 
             for (int i = 0; i < rootLines; i++)
             {
-                outline = BusinessItemOutlineContainerModelTests.CreateOutlineModel(i.ToString());
+                outline = CreateOutlineModel(i.ToString());
 
                 if (siblingOutline != null)
                 {
-                    BusinessItemOutlineContainerModelTests.SetAsSibling(siblingOutline, outline);
+                    SetAsSibling(siblingOutline, outline);
                 }
                 else
                 {
@@ -108,7 +108,7 @@ namespace AlneDex.Marketplace.Tests
 
                 if (numberChildrens > 0)
                 {
-                    BusinessItemOutlineContainerModelTests.CreateChildOutlines(ref model, outline, numberChildrens);
+                    CreateChildOutlines(ref model, outline, numberChildrens);
                 }
 
                 // Set only after the children are built, so the next root line becomes the sibling

@@ -54,7 +54,7 @@ namespace AlneDex.Marketplace.Tests
 
             // Saves made by a test run inside this scope. The scope is disposed in AfterTestMethod
             // without Complete, so the work is rolled back and never reaches later tests.
-            this.Scope = new TransactionScope(TransactionScopeOption.Required, Fenlalio.CommonLibrary.Entities.BaseEntity.DefaultTransactionOptions);
+            this.Scope = new TransactionScope(TransactionScopeOption.Required, BaseEntity.DefaultTransactionOptions);
 
             // Container is static and outlives a single test. Later tests reset the existing
             // instance, and the first test creates it.
@@ -82,7 +82,7 @@ namespace AlneDex.Marketplace.Tests
         {
             // A new manager is built over the current Container. Any test that swaps or saves the
             // container must call this again to get fresh Results.
-            OperationsManager = new DataLineContainerOperationManager<BusinessItemOutline>(Container as IDataLineContainer<BusinessItemOutline>);
+            OperationsManager = new DataLineContainerOperationManager<BusinessItemOutline>(Container);
         }
 
         internal static void CreateContainer()

@@ -55,7 +55,7 @@ namespace AlneDex.MVC.Marketplace.Tests
             const string TRANSACTION_NAME = "ContractNoticeTests";
             var application = new ApplicationInfo
             {
-                ClientApplicationName = Fenlalio.CommonLibrary.Common.CommonSettings.ApplicationName,
+                ClientApplicationName = CommonSettings.ApplicationName,
                 ClientApplicationDateTime = DateTime.UtcNow
             };
             // The business transaction is not kept in a variable; teardown reaches it through
