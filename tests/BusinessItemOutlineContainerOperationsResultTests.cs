@@ -113,8 +113,7 @@ namespace AlneDex.Marketplace.Tests
 
         public static BusinessItem CreateBusinessItem(string identifier, BusinessItemPimTypeEnum itemType)
         {
-            var item = CreateSinglePriceQuestion(identifier);
-            return item;
+            return CreateSinglePriceQuestion(identifier);
         }
 
         public static BusinessItemOutline CreateOutline(string identifier)

@@ -30,7 +30,7 @@ namespace AlneDex.Marketplace.Tests.BusinessItemLineTests
 
             // The constructed transaction is not kept; the teardown reaches it only through
             // BusinessTransaction.CurrentContext.
-            BusinessTransaction businessTransaction = new BusinessTransaction(transactionName, applicationInfo, sessionInfo, new ProcessInfo(), false);
+            new BusinessTransaction(transactionName, applicationInfo, sessionInfo, new ProcessInfo(), false);
 
             // Required joins an ambient transaction if one exists, otherwise starts a new one that
             // wraps every data call in the test.

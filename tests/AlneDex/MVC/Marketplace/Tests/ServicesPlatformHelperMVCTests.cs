@@ -61,7 +61,7 @@ namespace AlneDex.MVC.Marketplace.Tests
             // The business transaction is not kept in a variable; teardown reaches it through
             // BusinessTransaction.CurrentContext, so constructing it must establish that current
             // context.
-            var bt = new BusinessTransaction(TRANSACTION_NAME, application, new SessionInfo { ResponsibleUser = CommonSettings.SystemUserCode, LoggedCompanyCode = CommonSettings.SystemCompanyCode }, new ProcessInfo(), false);
+            new BusinessTransaction(TRANSACTION_NAME, application, new SessionInfo { ResponsibleUser = CommonSettings.SystemUserCode, LoggedCompanyCode = CommonSettings.SystemCompanyCode }, new ProcessInfo(), false);
 
             // inits the scope
             Scope = new TransactionScope(TransactionScopeOption.Required, BaseEntity.DefaultTransactionOptions);
@@ -216,7 +216,7 @@ namespace AlneDex.MVC.Marketplace.Tests
             // Chained assignment leaves both companyCode and portalCode empty, so the helper's
             // companyCode check fails first; the next step restores companyCode to isolate the
             // portalCode check.
-            portalCode = portalCode = companyCode = string.Empty;
+            portalCode = companyCode = string.Empty;
             ExceptionAssert.AssertEmptyStringArgumentException("companyCode", () => ServicesPlatformHelper.Instance.ProcedureProfilesForCompanyAsBuyer(companyCode, portalCode));
             companyCode = CompanyCode;
             ExceptionAssert.AssertEmptyStringArgumentException("portalCode", () => ServicesPlatformHelper.Instance.ProcedureProfilesForCompanyAsBuyer(companyCode, portalCode));
@@ -254,7 +254,7 @@ namespace AlneDex.MVC.Marketplace.Tests
             // Both codes become empty here while procedureProfileCode is still null, so the
             // empty-string checks for companyCode and portalCode must run before the profile code
             // is validated.
-            portalCode = portalCode = companyCode = string.Empty;
+            portalCode = companyCode = string.Empty;
             ExceptionAssert.AssertEmptyStringArgumentException("companyCode", () => ServicesPlatformHelper.Instance.HasAccessToProcedureProfile(companyCode, portalCode, procedureProfileCode));
             companyCode = CompanyCode;
             ExceptionAssert.AssertEmptyStringArgumentException("portalCode", () => ServicesPlatformHelper.Instance.HasAccessToProcedureProfile(companyCode, portalCode, procedureProfileCode));
@@ -297,7 +297,7 @@ namespace AlneDex.MVC.Marketplace.Tests
             // Both codes become empty while the notice identifier is still null, so the
             // empty-string checks for companyCode and portalCode are exercised before the notice
             // is validated.
-            portalCode = portalCode = companyCode = string.Empty;
+            portalCode = companyCode = string.Empty;
             ExceptionAssert.AssertEmptyStringArgumentException("companyCode", () => ServicesPlatformHelper.Instance.HasAccessToContractNotice(companyCode, portalCode, contractNoticeCode, out dummy, false));
             companyCode = CompanyCode;
             ExceptionAssert.AssertEmptyStringArgumentException("portalCode", () => ServicesPlatformHelper.Instance.HasAccessToContractNotice(companyCode, portalCode, contractNoticeCode, out dummy, false));
