@@ -235,9 +235,9 @@ namespace AlneDex.Marketplace.Tests
         /// A business unit key stores the unit's UniqueIdentifier as its value, owned by the
         /// member's user code.
         /// </summary>
-        private void AssertBUKey(UserRef user1, BusinessUnit bu, UserKey userKey)
+        private void AssertBUKey(UserRef user, BusinessUnit bu, UserKey userKey)
         {
-            Assert.AreEqual(user1.Code, userKey.UserCode);
+            Assert.AreEqual(user.Code, userKey.UserCode);
             Assert.AreEqual(bu.UniqueIdentifier, userKey.Key);
             Assert.AreEqual(KeyTypeEnum.BusinessUnit, userKey.KeyType);
         }
